@@ -10,6 +10,6 @@ public class New_UVScroller : MonoBehaviour
         float offsetY = Time.deltaTime * speedy;
         float offsetX = Time.deltaTime * speedx;
         // Reading .material gives this renderer its own material instance.
-        gameObject.GetComponent<Renderer>().material.mainTextureOffset = new Vector2(offsetX, offsetY);
+        gameObject.GetComponent<Renderer>().material.mainTextureOffset += new Vector2(offsetX, offsetY);
     }
 }
