@@ -38,7 +38,9 @@ public class JobTests
     public void UnitButtonLightsItsStarAndOnlyTheNinthFacesBack()
     {
         Play.Open(9);
-        Assert.Contains("Showing: Fight, Star9\n", Play.Do("click Unit9", "tap 5 5"));
+        for (int i = 1; i <= 9; i++)
+            Assert.Contains("Showing: Fight, Star" + i + "\n", Play.Do("click Unit" + i));
+        Play.Do("tap 5 5");
         Assert.Contains("Showing: Fight, Star1\n", Play.Do("click Unit1", "tap 6 6"));
         Monster[] red = Play.Units("Red");
         Assert.Equal(Quaternion.Euler(0, -90, 0), red[0].transform.rotation);
@@ -123,7 +125,7 @@ public class JobTests
         Play.Open(2);
         string screen = Play.Do("click Menu", "click Levels");
         Assert.Contains("Levels: Cleared Cleared Cleared Current Locked Locked ", screen);
-        Assert.Contains("Level 4 ", Play.Do("click Level6"));
+        Assert.Contains("Level 4 ", Play.Do("click Level5"));
         screen = Play.Do("click Level2");
         Assert.Contains("Level 2  budget 24 ", screen);
         Assert.DoesNotContain("Level select", screen);

@@ -5,7 +5,17 @@ using Xunit;
 // The rules and branches that the jobs rest on.
 public class RuleTests
 {
-    static (int, int) Teams() => (MonsterManager.Instance.GetRedCount(), MonsterManager.Instance.GetBlueCount());
+    // The team counts, after gathering the teams anew when asked.
+    static (int, int) Teams(bool gather = false)
+    {
+        if (gather)
+        {
+            MonsterManager.Instance.Clear();
+            MonsterManager.Instance.GetRedTeam();
+            MonsterManager.Instance.GetBlueTeam();
+        }
+        return (MonsterManager.Instance.GetRedCount(), MonsterManager.Instance.GetBlueCount());
+    }
 
     // Budget
     [Fact]
@@ -29,72 +39,108 @@ public class RuleTests
         Assert.Empty(Play.Units("Red"));
     }
 
-    // Targeting
+    // Targeting, through the Idle and Run states
     [Fact]
     public void UnitsTargetTheNearestEnemyTheFarthestForRangedAndTheWeakestNonHealerAllyForHealers()
     {
-        Play.Open();
-        Monster soldier = Play.Spawn(0, "Red", 0, 0), archer = Play.Spawn(2, "Red", 0, 0);
-        Monster healer = Play.Spawn(1, "Red", 0, 0), hurtHealer = Play.Spawn(1, "Red", 0, 0);
-        Monster near = Play.Spawn(0, "Blue", 5, 0);
-        soldier.monsterInfo.HP = 40;
-        hurtHealer.monsterInfo.HP = 10;
-        Assert.Null(soldier.FindShortDistance());
-        MonsterManager.Instance.GetRedTeam();
-        MonsterManager.Instance.GetBlueTeam();
-        Assert.Equal(near.gameObject, soldier.FindShortDistance());
-        Assert.Equal(Play.Units("Blue").Single(m => m != near).gameObject, archer.FindLongDistance());
-        healer.FindCureMonster();
-        Assert.Equal(soldier.gameObject, healer.attackTarget);
+        Play.Open(9);
+        Play.Do("click Unit1", "tap 30 8", "click Unit3", "tap 30 9", "click Unit2", "tap 5 5");
+        Monster[] red = Play.Units("Red"), blue = Play.Units("Blue");
+        Assert.All(red, m => Assert.Null(m.attackTarget));
+        red[0].monsterInfo.HP = 40;
+        blue[2].monsterInfo.HP = 10;
+        Play.Do("click Fight", "wait 0.02");
+        Targets();
+        // Entering Idle picks again, by the same rules.
+        foreach (Monster m in red.Concat(blue))
+        {
+            m.attackTarget = null;
+            m.GetComponent<Animator>().GetBehaviours<Idle>()[0].OnStateEnter(null, new AnimatorStateInfo(), 0);
+        }
+        Targets();
+
+        void Targets()
+        {
+            Assert.Equal(blue[0].gameObject, red[0].attackTarget);
+            Assert.Equal(blue[5].gameObject, red[1].attackTarget);
+            Assert.Equal(red[0].gameObject, red[2].attackTarget);
+            Assert.Equal(red[2].gameObject, blue[1].attackTarget);
+            Assert.Equal(blue[2].gameObject, blue[0].attackTarget);
+        }
     }
 
-    // Attacks
+    // Attacks, struck by the attacker's Attack state at its hit point
+    static void Strike(Monster attacker, Monster target)
+    {
+        attacker.attackTarget = target.gameObject;
+        Attack attack = attacker.GetComponent<Animator>().GetBehaviours<Attack>()[0];
+        attack.OnStateEnter(null, new AnimatorStateInfo(), 0);
+        attack.OnStateUpdate(null, new AnimatorStateInfo { normalizedTime = 0.5f }, 0);
+    }
+
     [Fact]
-    public void HealingIsCappedAtMaxHP()
+    public void AHealersNegativeAttackHealsWithinMaxHP()
     {
         Play.Open();
-        Monster m = Play.Units("Blue").Single();
-        m.monsterInfo.HP = 90;
-        m.gameObject.SendMessage("ReduceBlood", -20f);
-        Assert.Equal(100, m.monsterInfo.HP);
-        m.gameObject.SendMessage("ReduceBlood", 30f);
-        Assert.Equal(70, m.monsterInfo.HP);
+        Monster ally = Play.Units("Blue").Single(), healer = Play.Spawn(1, "Blue", 30, 8);
+        Play.Do("wait 0.02");
+        ally.monsterInfo.HP = 70;
+        Strike(healer, ally);
+        Assert.Equal(85, ally.monsterInfo.HP);
+        Assert.Equal(ally.transform.position, healer.GetComponent<ParticleManager>().particleArray[0].transform.position);
+        Strike(healer, ally);
+        Assert.Equal(100, ally.monsterInfo.HP);
     }
 
     [Fact]
     public void Type3SplashesEnemiesNearTheAttackerButNotTheStruckUnit()
     {
         Play.Open();
-        Monster brute = Play.Spawn(3, "Red", 0, 0);
-        Monster struck = Play.Spawn(0, "Blue", 1, 0), near = Play.Spawn(0, "Blue", 3, 0), far = Play.Spawn(0, "Blue", 10, 0);
-        MonsterManager.Instance.GetBlueTeam();
-        struck.gameObject.SendMessage("ReduceOwnBlood", brute);
-        Assert.Equal((85f, 94f, 100f), (struck.monsterInfo.HP, near.monsterInfo.HP, far.monsterInfo.HP));
+        foreach ((string side, string enemy, float z) in new[] { ("Red", "Blue", 0f), ("Blue", "Red", 20f) })
+        {
+            Monster brute = Play.Spawn(3, side, 0, z);
+            Monster struck = Play.Spawn(0, enemy, 1, z), near = Play.Spawn(0, enemy, 3, z), far = Play.Spawn(0, enemy, 10, z);
+            Play.Do("wait 0.02");
+            Teams(true);
+            Strike(brute, struck);
+            Assert.Equal((85f, 94f, 100f), (struck.monsterInfo.HP, near.monsterInfo.HP, far.monsterInfo.HP));
+        }
     }
 
     [Fact]
     public void Types4And5SplashTheStruckUnitsTeammatesNearIt()
     {
         Play.Open();
-        Monster mage = Play.Spawn(5, "Red", 0, 0);
-        Monster struck = Play.Spawn(0, "Blue", 20, 0), near = Play.Spawn(0, "Blue", 22, 0), far = Play.Spawn(0, "Blue", 27, 0);
-        MonsterManager.Instance.GetBlueTeam();
-        struck.gameObject.SendMessage("ReduceEnemyBlood", mage);
-        Assert.Equal((82f, 92f, 100f), (struck.monsterInfo.HP, near.monsterInfo.HP, far.monsterInfo.HP));
+        foreach ((int kind, string side, string enemy, float z) in new[] { (4, "Red", "Blue", 0f), (5, "Blue", "Red", 20f) })
+        {
+            GameObject shooter = Object.Instantiate(Player.buttonManager.prefab[kind], new Vector3(0, 0, z), Quaternion.identity);
+            Monster attacker = shooter.GetComponent<Monster>() ?? shooter.transform.GetChild(1).GetComponent<Monster>();
+            attacker.gameObject.tag = side;
+            Monster struck = Play.Spawn(0, enemy, 20, z), near = Play.Spawn(0, enemy, 22, z), far = Play.Spawn(0, enemy, 27, z);
+            Play.Do("wait 0.02");
+            Teams(true);
+            Strike(attacker, struck);
+            float hit = attacker.monsterInfo.Attack;
+            Assert.Equal((100 - hit, 92f, 100f), (struck.monsterInfo.HP, near.monsterInfo.HP, far.monsterInfo.HP));
+            ParticleSystem[] effects = attacker.GetComponent<ParticleManager>().particleArray;
+            Assert.True(effects[0].isPlaying && effects[1].isPlaying);
+            Assert.Equal(kind == 4, effects[0].transform.position == struck.transform.position);
+        }
     }
 
     [Fact]
     public void Type6DealsABonusAtHalfHealthOrLessAndHealsTheAttackerWithinItsMaxHP()
     {
         Play.Open();
-        Monster berserker = Play.Spawn(6, "Red", 0, 0), struck = Play.Units("Blue").Single();
+        Monster berserker = Play.Spawn(6, "Red", 30, 8), struck = Play.Units("Blue").Single();
+        Play.Do("wait 0.02");
         berserker.monsterInfo.HP = 100;
-        struck.gameObject.SendMessage("ReduceAndCreate", berserker);
+        Strike(berserker, struck);
         Assert.Equal((84f, 108f), (struck.monsterInfo.HP, berserker.monsterInfo.HP));
         struck.monsterInfo.HP = 50;
-        struck.gameObject.SendMessage("ReduceAndCreate", berserker);
+        Strike(berserker, struck);
         Assert.Equal((26f, 116f), (struck.monsterInfo.HP, berserker.monsterInfo.HP));
-        struck.gameObject.SendMessage("ReduceAndCreate", berserker);
+        Strike(berserker, struck);
         Assert.Equal(120, berserker.monsterInfo.HP);
     }
 
@@ -103,9 +149,10 @@ public class RuleTests
     public void DefeatShowsWhenThePlayersUnitsAreGoneAlsoWhenBothSidesAre()
     {
         Play.Open();
-        Play.Do("click Unit1", "tap 10 10", "click Fight");
+        Play.Do("click Unit5", "tap 10 10", "click Fight");
         Play.Kill("Red");
-        Assert.Contains("Defeat panel", Play.Do("wait 0.1"));
+        Assert.Contains("Defeat panel", Play.Do("wait 1.1"));
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Shoot"));
         Play.Do("click Reset", "click Unit1", "tap 10 10", "click Fight");
         Play.Kill("Red");
         Play.Kill("Blue");
