@@ -129,9 +129,9 @@ public static class Player
     }
 
     //隐藏并在屏幕上列出
-    static GameObject Hidden(string name, GameObject parent)
+    static GameObject Hidden(string name)
     {
-        GameObject go = Make(name, parent);
+        GameObject go = Make(name, null);
         go.SetActive(false);
         shown.Add(go);
         return go;
@@ -178,21 +178,21 @@ public static class Player
 
         ButtonManager b = buttonManager;
         b.gateManager = gate.gameObject;
-        b.costTip = Hidden("Cost tip", null).AddComponent<Text>();
+        b.costTip = Hidden("Cost tip").AddComponent<Text>();
         b.costTip.text = "Not enough cost";
         b.fightStart = start.fightStart = MakeButton("Fight", null);
         shown.Add(b.fightStart.gameObject);
         start.buttonManager = b.gameObject;
         b.menuButton = MakeButton("Menu", null);
-        b.panel = Hidden("Menu panel", null);
+        b.panel = Hidden("Menu panel");
         b.returnGameButton = MakeButton("Resume", b.panel);
         b.selectGateButton = MakeButton("Levels", b.panel);
-        b.vectorPanel = Hidden("Victory panel", null);
+        b.vectorPanel = Hidden("Victory panel");
         b.nextGateButton = MakeButton("Next", b.vectorPanel);
-        b.defeatPanel = Hidden("Defeat panel", null);
+        b.defeatPanel = Hidden("Defeat panel");
         b.resetGameButton = new[] { MakeButton("Reset", b.panel), MakeButton("Reset", b.defeatPanel) };
         b.returnStartUI = new[] { MakeButton("Home", b.panel), MakeButton("Home", b.vectorPanel), MakeButton("Home", b.defeatPanel) };
-        b.selectPanel = Hidden("Level select", null);
+        b.selectPanel = Hidden("Level select");
         b.returnMenuButton = MakeButton("Back", b.selectPanel);
         levels = b.selectPanel.AddComponent<SelectGateUIManager>();
         levels.gateManager = gate.gameObject;
@@ -208,7 +208,7 @@ public static class Player
         for (int i = 0; i < 9; i++)
         {
             b.button[i] = MakeButton("Unit" + (i + 1), null);
-            b.starImage[i] = Hidden("Star" + (i + 1), null).AddComponent<Image>();
+            b.starImage[i] = Hidden("Star" + (i + 1)).AddComponent<Image>();
             b.prefab[i] = Engine.Prefab(Unit(i, "Red", new Vector3(0, 0, 0)));
         }
 
