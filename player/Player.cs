@@ -72,7 +72,7 @@ public static class Player
             Button b = buttons.FirstOrDefault(x => x.gameObject.name == word[1] && x.gameObject.activeInHierarchy);
             if (b == null)
                 return "No button " + word[1] + " is showing.";
-            b.onClick.Invoke();
+            Engine.Click(b);
         }
         else if (word.Length == 3 && word[0] == "tap" && float.TryParse(word[1], out float x) && float.TryParse(word[2], out float y))
             Engine.Click(x, y);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Handles unit placement and undo, win and defeat detection, menus and level switching.
@@ -110,7 +111,7 @@ public class ButtonManager : MonoBehaviour
     private void Update()
     {
         //放兵
-        if (Input.GetMouseButtonDown(0)&&open && !isFightStart&&!VandD)
+        if (Input.GetMouseButtonDown(0)&&open && !isFightStart&&!VandD && !EventSystem.current.IsPointerOverGameObject())
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit = new RaycastHit();
@@ -157,7 +158,7 @@ public class ButtonManager : MonoBehaviour
 
 
         // Undo removes the most recent placement first and refunds its cost.
-        if (Input.GetKeyDown(KeyCode.A) && monster.Count > 0)
+        if (Input.GetKeyDown(KeyCode.A) && monster.Count > 0 && !isFightStart && !VandD)
         {
             GameObject g = monster[monster.Count - 1];
 

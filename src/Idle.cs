@@ -40,6 +40,7 @@ public class Idle : StateBase
         if (m_monster.monsterInfo.HP <= 0)
         {
             m_monster.SetTrigger("ToDeath");
+            return;
         }
 
         //如果战斗还未结束

@@ -33,6 +33,7 @@ public class Run : StateBase
         {
             m_monster.MoveStop();
             m_monster.SetTrigger("ToDeath");
+            return;
         }
 
         if (m_monster.GetTeamCount() == 0 || m_monster.inDistance())

@@ -22,6 +22,6 @@ public class sylaro_UVScroller : MonoBehaviour
         timeWentY += Time.deltaTime * speedY;
         timeWentX += Time.deltaTime * speedX;
 
-        myrender.material.SetTextureOffset("_MainTex", new Vector2(timeWentX, timeWentY));
+        myrender.materials[targetMaterialSlot].SetTextureOffset("_MainTex", new Vector2(timeWentX, timeWentY));
     }
 }

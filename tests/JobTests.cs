@@ -51,7 +51,8 @@ public class JobTests
     public void TapOnTheTerrainPlacesTheUnitAndShowsTheBudgetLeft()
     {
         Play.Open();
-        string screen = Play.Do("click Unit1", "tap 10 10", "tap 50 50");
+        // The pointer stays over the terrain when a button is then clicked.
+        string screen = Play.Do("click Unit1", "tap 50 50", "tap 10 10", "click Unit2");
         Assert.Contains("budget 15 ", screen);
         Assert.Contains("  Soldier(Clone) Red Idle HP 100 at (10.0, 0.0, 10.0)\n", screen);
         Assert.Single(Play.Units("Red"));
@@ -64,6 +65,11 @@ public class JobTests
         string screen = Play.Do("click Unit1", "tap 10 10", "click Unit2", "tap 12 12", "key A");
         Assert.Contains("budget 15 ", screen);
         Assert.Equal((float)Type.None, Play.Units("Red").Single().monsterInfo.Type);
+        // Not during the fight, nor after it.
+        Play.Do("click Fight", "key A");
+        Play.Kill("Blue");
+        Assert.Contains("budget 15 ", Play.Do("wait 0.1", "key A"));
+        Assert.Single(Play.Units("Red"));
     }
 
     [Fact]

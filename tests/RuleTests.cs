@@ -144,6 +144,24 @@ public class RuleTests
         Assert.Equal(120, berserker.monsterInfo.HP);
     }
 
+    // Death
+    [Fact]
+    public void AUnitAtHP0GoesToDeathFromIdleAndRunWithItsTargetInRange()
+    {
+        Play.Open();
+        Play.Do("click Unit1", "tap 33 8", "tap 33 9", "click Fight");
+        Monster[] red = Play.Units("Red");
+        foreach (Monster m in red)
+        {
+            m.monsterInfo.HP = 0;
+            m.attackTarget = Play.Units("Blue").Single().gameObject;
+        }
+        red[0].GetComponent<Animator>().GetBehaviours<Idle>()[0].OnStateUpdate(null, new AnimatorStateInfo { normalizedTime = 0.5f }, 0);
+        red[1].GetComponent<Animator>().GetBehaviours<Run>()[0].OnStateUpdate(null, new AnimatorStateInfo(), 0);
+        Play.Do("wait 0.02");
+        Assert.All(red, m => Assert.IsType<Death>(m.GetComponent<Animator>().state));
+    }
+
     // Result
     [Fact]
     public void DefeatShowsWhenThePlayersUnitsAreGoneAlsoWhenBothSidesAre()

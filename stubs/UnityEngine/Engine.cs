@@ -41,6 +41,12 @@ namespace UnityEngine
             Input.click = true;
             Input.mousePosition = new Vector3(x, y, 0);
         }
+        // A left click on a button, where the pointer is: the press lands on the UI.
+        public static void Click(UI.Button button)
+        {
+            Input.click = Input.overUI = true;
+            button.onClick.Invoke();
+        }
         public static void Press(KeyCode key) => Input.key = key;
 
         public static void Run(float seconds)
@@ -75,7 +81,7 @@ namespace UnityEngine
             foreach (NavMeshAgent n in SceneManager.Live<NavMeshAgent>().ToList())
                 n.Tick();
             Object.Flush();
-            Input.click = false;
+            Input.click = Input.overUI = false;
             Input.key = KeyCode.None;
         }
 
@@ -111,7 +117,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool click;
+        internal static bool click, overUI;
         internal static KeyCode key;
         public static Vector3 mousePosition;
         public static bool GetMouseButtonDown(int button) => button == 0 && click;
@@ -128,6 +134,17 @@ namespace UnityEngine
         // Set PERSISTENT_DATA_PATH to keep the game's files in a folder of one's own.
         public static string persistentDataPath => Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    // The UI's input; its one instance is always there.
+    public class EventSystem
+    {
+        public static EventSystem current = new EventSystem();
+        // True when this frame's left click landed on a button.
+        public bool IsPointerOverGameObject() => Input.overUI;
     }
 }
 

@@ -94,10 +94,11 @@ namespace UnityEngine
         }
     }
 
-    // Each renderer has a material of its own.
+    // Each renderer has materials of its own; material is the first.
     public class Renderer : Component
     {
-        public Material material = new Material();
+        public Material[] materials = { new Material() };
+        public Material material => materials[0];
     }
 
     public class Sprite : Object
