@@ -52,17 +52,17 @@ public class Attack : StateBase
             // Type 3 also splashes the attacker's enemies near the attacker. Types 4 and 5 splash
             // the target's teammates near the target. Type 6 adds a low-health bonus and heals the
             // attacker. Other types deal plain Attack.
-            if (m_monster.monsterInfo.Type == 3)
+            if (m_monster.monsterInfo.Type == (float)Type.Melee)
             {
                 //自带群攻
                 m_monster.attackTarget.SendMessage("ReduceOwnBlood",m_monster);
             }
-            else if (m_monster.monsterInfo.Type == 4 || m_monster.monsterInfo.Type == 5)
+            else if (m_monster.monsterInfo.Type == (float)Type.Artillery || m_monster.monsterInfo.Type == (float)Type.Special)
             {
                 //敌方被动群攻
                 m_monster.attackTarget.SendMessage("ReduceEnemyBlood", m_monster);
             }
-            else if(m_monster.monsterInfo.Type==6)
+            else if(m_monster.monsterInfo.Type==(float)Type.Boss)
             {
                 //攻击机制
                 m_monster.attackTarget.SendMessage("ReduceAndCreate",m_monster);

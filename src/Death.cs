@@ -15,7 +15,7 @@ public class Death : StateBase
         if(stateInfo.normalizedTime>=1f)
         {
             // Type 4 units live under a parent object, which is destroyed along with them.
-            if (m_monster.monsterInfo.Type != 4)
+            if (m_monster.monsterInfo.Type != (float)Type.Artillery)
                 Destroy(m_monster.gameObject);
             else
                 Destroy(m_monster.transform.parent.gameObject);

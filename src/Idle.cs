@@ -10,9 +10,9 @@ public class Idle : StateBase
     {
         // Type 1 picks the weakest ally to heal, type 2 the farthest enemy, and all others the
         // nearest enemy.
-        if (m_monster.monsterInfo.Type != 1)
+        if (m_monster.monsterInfo.Type != (float)Type.Healer)
         {
-            if (m_monster.monsterInfo.Type == 2)
+            if (m_monster.monsterInfo.Type == (float)Type.Ranged)
             {
                 m_monster.FindLongDistance();
             }

@@ -340,7 +340,7 @@ public class Monster : MonoBehaviour
             foreach (GameObject team in MonsterManager.Instance.blueTeam)
             {
                 Monster monster = team.GetComponent<Monster>();
-                if (monster.monsterInfo.HP < mix&&monster.monsterInfo.Type!=1)
+                if (monster.monsterInfo.HP < mix&&monster.monsterInfo.Type!=(float)Type.Healer)
                 {
                     mix = monster.monsterInfo.HP;
                     temp = team;
@@ -352,7 +352,7 @@ public class Monster : MonoBehaviour
             foreach (GameObject team in MonsterManager.Instance.redTeam)
             {
                 Monster monster = team.GetComponent<Monster>();
-                if (monster.monsterInfo.HP < mix&&monster.monsterInfo.Type!=1)
+                if (monster.monsterInfo.HP < mix&&monster.monsterInfo.Type!=(float)Type.Healer)
                 {
                     mix = monster.monsterInfo.HP;
                     temp = team;
