@@ -119,7 +119,7 @@ public class ButtonManager : MonoBehaviour
             {
                 if (hit.transform.tag == "Terrain")
                 {
-                    GameObject go3 = null;
+                    GameObject placedUnit = null;
                     if (nowPrefab != null)
                     {
                         int cost;
@@ -135,15 +135,15 @@ public class ButtonManager : MonoBehaviour
                         {
                             if (special == false)
                             {
-                                go3 = Instantiate(nowPrefab, new Vector3(hit.point.x, hit.point.y, hit.point.z), Quaternion.Euler(new Vector3(0, 90, 0)));
+                                placedUnit = Instantiate(nowPrefab, new Vector3(hit.point.x, hit.point.y, hit.point.z), Quaternion.Euler(new Vector3(0, 90, 0)));
                             }
                             else
                             {
-                                go3 = Instantiate(nowPrefab, new Vector3(hit.point.x, hit.point.y, hit.point.z), Quaternion.Euler(new Vector3(0, -90, 0)));
+                                placedUnit = Instantiate(nowPrefab, new Vector3(hit.point.x, hit.point.y, hit.point.z), Quaternion.Euler(new Vector3(0, -90, 0)));
                             }
                             // Only paid placements are recorded, so undo refunds exactly what was
                             // spent.
-                            monster.Add(go3);
+                            monster.Add(placedUnit);
                         }
                         else
                         {
@@ -162,12 +162,12 @@ public class ButtonManager : MonoBehaviour
         {
             GameObject g = monster[monster.Count - 1];
 
-            int cost1;
+            int cost;
             if (g.tag == "Shoot")
-                cost1 = g.transform.GetChild(1).gameObject.GetComponent<Monster>().monsterInfo.cost;
+                cost = g.transform.GetChild(1).gameObject.GetComponent<Monster>().monsterInfo.cost;
             else
-                cost1 = g.GetComponent<Monster>().monsterInfo.cost;
-            gate.AddCurrentCost(cost1);
+                cost = g.GetComponent<Monster>().monsterInfo.cost;
+            gate.AddCurrentCost(cost);
             monster.Remove(g);
             GameObject.Destroy(g);
 

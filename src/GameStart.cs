@@ -10,7 +10,7 @@ public class GameStart : MonoBehaviour
     //自动布置变量
     public bool Auto;
 
-    ButtonManager m;
+    ButtonManager m_buttonManager;
     // Start is called before the first frame update
     void Start()
     {
@@ -22,7 +22,7 @@ public class GameStart : MonoBehaviour
         //得到ButtonManager脚本
         if(buttonManager!=null)
         {
-            m = buttonManager.GetComponent<ButtonManager>();
+            m_buttonManager = buttonManager.GetComponent<ButtonManager>();
         }
         //初始化MonsterManager
         MonsterManager.Instance.Clear();
@@ -50,7 +50,7 @@ public class GameStart : MonoBehaviour
         {
             fightStart.gameObject.SetActive(false);
 
-            m.isFightStart = true;
+            m_buttonManager.isFightStart = true;
         }
         //空关卡清空MonsterManager
         else

@@ -126,7 +126,7 @@ public class Monster : MonoBehaviour
     public GameObject FindLongDistance()
     {
         // Starts at 0, so an enemy at exactly the same position is never chosen.
-        float minDistance = 0;
+        float maxDistance = 0;
         //防止没有找到攻击目标
         GameObject target = null;
         if (gameObject.tag == "Blue")
@@ -134,9 +134,9 @@ public class Monster : MonoBehaviour
             foreach (var b in MonsterManager.Instance.redTeam)
             {
                 float temp = Vector3.Distance(b.transform.position, transform.position);
-                if (minDistance < temp)
+                if (maxDistance < temp)
                 {
-                    minDistance = temp;
+                    maxDistance = temp;
                     target = b;
                 }
             }
@@ -147,9 +147,9 @@ public class Monster : MonoBehaviour
             {
                 float temp = Vector3.Distance(b.transform.position, transform.position);
                 
-                if (minDistance < temp)
+                if (maxDistance < temp)
                 {
-                    minDistance = temp;
+                    maxDistance = temp;
                     target = b;
                 }
             }
@@ -253,19 +253,19 @@ public class Monster : MonoBehaviour
         }
     }
     /// <summary>
-    /// Runs on the struck unit, and target is the attacker. The splash centres on the attacker and
+    /// Runs on the struck unit. The splash centres on the attacker and
     /// skips this unit, which takes the full Attack instead.
     /// </summary>
-    public void ReduceOwnBlood(Monster target)
+    public void ReduceOwnBlood(Monster attacker)
     {
-        if (target.gameObject.tag == "Blue")
+        if (attacker.gameObject.tag == "Blue")
         {
             foreach (var t in MonsterManager.Instance.redTeam)
             {
-                if (Vector3.Distance(t.transform.position, target.transform.position) <= target.specialAttack.ownAttackDistance)
+                if (Vector3.Distance(t.transform.position, attacker.transform.position) <= attacker.specialAttack.ownAttackDistance)
                 {
                     if (t != gameObject)
-                        t.GetComponent<Monster>().ReduceBlood(target.specialAttack.ownAttack);
+                        t.GetComponent<Monster>().ReduceBlood(attacker.specialAttack.ownAttack);
                 }
             }
         }
@@ -273,14 +273,14 @@ public class Monster : MonoBehaviour
         {
             foreach (var t in MonsterManager.Instance.blueTeam)
             {
-                if (Vector3.Distance(t.transform.position, target.transform.position) <= target.specialAttack.ownAttackDistance)
+                if (Vector3.Distance(t.transform.position, attacker.transform.position) <= attacker.specialAttack.ownAttackDistance)
                 {
                     if (t != gameObject)
-                        t.GetComponent<Monster>().ReduceBlood(target.specialAttack.ownAttack);
+                        t.GetComponent<Monster>().ReduceBlood(attacker.specialAttack.ownAttack);
                 }
             }
         }
-        monsterInfo.HP -= target.monsterInfo.Attack;
+        monsterInfo.HP -= attacker.monsterInfo.Attack;
     }
 
     /// <summary>
@@ -334,15 +334,15 @@ public class Monster : MonoBehaviour
         GameObject temp = null;
         // Allies at 1000 HP or more are never picked, and healers are skipped. A team of only
         // healers leaves the target null.
-        float mix = 1000;
+        float minHP = 1000;
         if (gameObject.tag == "Blue")
         {
             foreach (GameObject team in MonsterManager.Instance.blueTeam)
             {
                 Monster monster = team.GetComponent<Monster>();
-                if (monster.monsterInfo.HP < mix&&monster.monsterInfo.Type!=(float)Type.Healer)
+                if (monster.monsterInfo.HP < minHP&&monster.monsterInfo.Type!=(float)Type.Healer)
                 {
-                    mix = monster.monsterInfo.HP;
+                    minHP = monster.monsterInfo.HP;
                     temp = team;
                 }
             }
@@ -352,9 +352,9 @@ public class Monster : MonoBehaviour
             foreach (GameObject team in MonsterManager.Instance.redTeam)
             {
                 Monster monster = team.GetComponent<Monster>();
-                if (monster.monsterInfo.HP < mix&&monster.monsterInfo.Type!=(float)Type.Healer)
+                if (monster.monsterInfo.HP < minHP&&monster.monsterInfo.Type!=(float)Type.Healer)
                 {
-                    mix = monster.monsterInfo.HP;
+                    minHP = monster.monsterInfo.HP;
                     temp = team;
                 }
             }

@@ -5,15 +5,15 @@ using UnityEngine.UI;
 public class UIClick : MonoBehaviour
 {
     public Button _start;
-    AsyncOperation a;
+    AsyncOperation asyncLoad;
 
     // Start is called before the first frame update
     void Start()
     {
         _start.onClick.AddListener(StartClick);
         // Scene1 loads in the background, but its activation waits for the Start button.
-        a = SceneManager.LoadSceneAsync("Scene1");
-        a.allowSceneActivation = false;
+        asyncLoad = SceneManager.LoadSceneAsync("Scene1");
+        asyncLoad.allowSceneActivation = false;
     }
 
     // Update is called once per frame
@@ -23,7 +23,7 @@ public class UIClick : MonoBehaviour
 
     void StartClick()
     {
-        a.allowSceneActivation = true;
+        asyncLoad.allowSceneActivation = true;
     }
 
 }
