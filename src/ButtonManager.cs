@@ -135,11 +135,11 @@ public class ButtonManager : MonoBehaviour
                         {
                             if (special == false)
                             {
-                                placedUnit = Instantiate(nowPrefab, new Vector3(hit.point.x, hit.point.y, hit.point.z), Quaternion.Euler(new Vector3(0, 90, 0)));
+                                placedUnit = Instantiate(nowPrefab, hit.point, Quaternion.Euler(new Vector3(0, 90, 0)));
                             }
                             else
                             {
-                                placedUnit = Instantiate(nowPrefab, new Vector3(hit.point.x, hit.point.y, hit.point.z), Quaternion.Euler(new Vector3(0, -90, 0)));
+                                placedUnit = Instantiate(nowPrefab, hit.point, Quaternion.Euler(new Vector3(0, -90, 0)));
                             }
                             // Only paid placements are recorded, so undo refunds exactly what was
                             // spent.

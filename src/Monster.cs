@@ -236,7 +236,7 @@ public class Monster : MonoBehaviour
     public bool inDistance()
     {
         // A null target always counts as out of range.
-        return (attackTarget != null && Vector3.Distance(attackTarget.transform.position, transform.position) <= monsterInfo.attackDistance) ? true : false;
+        return attackTarget != null && Vector3.Distance(attackTarget.transform.position, transform.position) <= monsterInfo.attackDistance;
     }
 
     public void ReduceBlood(float blood)

@@ -62,8 +62,7 @@ public class ParticleManager : MonoBehaviour
             {
                 // The effect is moved onto the target before playing, so attackTarget must be set
                 // when this runs.
-                Vector3 target = monster.attackTarget.transform.position;
-                particleArray[0].transform.position = new Vector3(target.x, target.y, target.z);
+                particleArray[0].transform.position = monster.attackTarget.transform.position;
                 particleArray[0].Play();
             }
             if(!particleArray[1].isPlaying)
@@ -75,8 +74,7 @@ public class ParticleManager : MonoBehaviour
         {
             if (!particleArray[0].isPlaying)
             {
-                Vector3 target = monster.attackTarget.transform.position;
-                particleArray[0].transform.position = new Vector3(target.x, target.y, target.z);
+                particleArray[0].transform.position = monster.attackTarget.transform.position;
                 particleArray[0].Play();
             }
         }

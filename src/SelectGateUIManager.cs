@@ -74,10 +74,9 @@ public class SelectGateUIManager : MonoBehaviour
     }
 
     void gateClick0(){
-        int gateNum = 0;
         // SendMessage calls the method by name, so renaming LoadGateWithNum shows up only at run
         // time.
-        gateManager.SendMessage("LoadGateWithNum",gateNum);
+        gateManager.SendMessage("LoadGateWithNum",0);
     }
     void gateClick1(){
         gateManager.SendMessage("LoadGateWithNum",1);
