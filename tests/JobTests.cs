@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of JOBS.md, run the way a player runs it.
+// One test for each job the game offers, run the way a player runs it.
 public class JobTests
 {
     // Two soldiers against level 1's one soldier, until the fight is over.
